@@ -1,0 +1,17 @@
+namespace ProjectAsteroid{
+    public enum CharacterStateEnum
+    {
+        Grounded,
+        Ceiling,
+        MoveForward,
+        MoveBack,
+        MoveRight,
+        MoveLeft,
+        Jumping,
+        Crouching,
+        Dodge,
+        Falling,
+        Landing,
+        CastPlatform
+    }
+}

@@ -1,0 +1,95 @@
+using UnityEngine;
+
+namespace ProjectAsteroid
+{
+    public class CharacterStateDodge : StateMachineBehaviour
+    {
+        #region Fields
+        [SerializeField] private CharacterActionsData characterActions;
+        private Rigidbody rigidbody;
+        private CharacterController player;
+        [SerializeField] private GameObject EffectDash;
+        private GameObject ghostObject;
+        private bool moveForward, moveBack, moveRight, moveLeft;
+        private float dodgeActionTimer, dodgeForce;
+        #endregion
+
+        #region Methods
+
+        #region Overrides
+        public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+            player = animator.GetComponentInParent<CharacterController>();
+            rigidbody = animator.GetComponentInParent<Rigidbody>();
+            VariableAssignmen();
+            DodgeInDirection();
+        }
+
+        private void DodgeInDirection()
+        {
+            if (moveForward)
+            {
+                Vector3 forward = player.transform.forward;
+                if (dodgeActionTimer > 0)
+                {
+                    rigidbody.AddForce(forward * dodgeForce);
+                    dodgeActionTimer -= Time.deltaTime;
+                }
+            }
+
+            if (moveBack)
+            {
+                if (dodgeActionTimer > 0)
+                {
+                    rigidbody.AddForce(-player.transform.forward * dodgeForce);
+                    dodgeActionTimer -= Time.deltaTime;
+                }
+
+            }
+
+
+            if (characterActions.MoveLeft)
+            {
+                if (dodgeActionTimer > 0)
+                {
+                    rigidbody.AddForce(-player.transform.right * dodgeForce);
+                    dodgeActionTimer -= Time.deltaTime;
+                }
+            }
+
+            if (characterActions.MoveRight)
+            {
+                if (dodgeActionTimer > 0)
+                {
+                    rigidbody.AddForce(player.transform.right * dodgeForce);
+                    dodgeActionTimer -= Time.deltaTime;
+                }
+            }
+        }
+
+
+        private void VariableAssignmen()
+        {
+            dodgeForce = characterActions.DodgeForce;
+            dodgeActionTimer = characterActions.DodgeActionTimer;
+            moveForward = characterActions.MoveForward;
+            moveBack = characterActions.MoveBack;
+            moveRight = characterActions.MoveLeft;
+            moveLeft = characterActions.MoveRight;
+        }
+
+        public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+            ghostObject = Instantiate(EffectDash, player.transform.position, player.transform.rotation);
+            Destroy(ghostObject, .2f);
+        }
+
+        public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+            animator.SetBool(CharacterStateEnum.Dodge.ToString(), false);
+            dodgeActionTimer = characterActions.DodgeActionTimer;
+        }
+        #endregion
+        #endregion
+    }
+}
