@@ -135,8 +135,8 @@ namespace ProjectAsteroid.Example
         public string Run(string line)
         {
             string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            bool counted = words.Length > 0 && int.TryParse(words[0], out _);
-            int frames = counted ? int.Parse(words[0]) : 1;
+            bool counted = int.TryParse(words.FirstOrDefault(), out int count);
+            int frames = counted ? count : 1;
             var keys = new List<KeyCode>();
             float mouseX = 0f;
             float mouseY = 0f;

@@ -39,7 +39,7 @@ namespace UnityEngine
         public static RuntimeAnimatorController Load(string path)
         {
             var controller = new RuntimeAnimatorController { name = Path.GetFileNameWithoutExtension(path) };
-            foreach (string[] words in File.ReadLines(path).Where(l => l.Trim().Length > 0 && !l.Trim().StartsWith("#"))
+            foreach (string[] words in File.ReadLines(path).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#"))
                 .Select(l => l.Split(' ', StringSplitOptions.RemoveEmptyEntries)))
             {
                 switch (words[0])
