@@ -252,6 +252,9 @@ namespace ProjectAsteroid.Tests
             Assert.True(Position(game).x - start > 0.5f);
             Assert.Equal(1, game.Count("DashGhost(Clone)"));
 
+            game.Run("4 D");
+            Assert.True(Position(game).x - start > 3f);
+
             game.Run("30");
             Assert.Equal("Idle", State(game));
             Assert.Equal(0, game.Count("DashGhost(Clone)"));

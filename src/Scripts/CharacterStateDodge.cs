@@ -22,7 +22,6 @@ namespace ProjectAsteroid
             player = animator.GetComponentInParent<CharacterController>();
             rigidbody = animator.GetComponentInParent<Rigidbody>();
             VariableAssignmen();
-            DodgeInDirection();
         }
 
         private void DodgeInDirection()
@@ -32,7 +31,7 @@ namespace ProjectAsteroid
                 Vector3 forward = player.transform.forward;
                 if (dodgeActionTimer > 0)
                 {
-                    rigidbody.AddForce(forward * dodgeForce);
+                    rigidbody.AddForce(forward * dodgeForce * Time.deltaTime, ForceMode.Impulse);
                     dodgeActionTimer -= Time.deltaTime;
                 }
             }
@@ -41,7 +40,7 @@ namespace ProjectAsteroid
             {
                 if (dodgeActionTimer > 0)
                 {
-                    rigidbody.AddForce(-player.transform.forward * dodgeForce);
+                    rigidbody.AddForce(-player.transform.forward * dodgeForce * Time.deltaTime, ForceMode.Impulse);
                     dodgeActionTimer -= Time.deltaTime;
                 }
 
@@ -52,7 +51,7 @@ namespace ProjectAsteroid
             {
                 if (dodgeActionTimer > 0)
                 {
-                    rigidbody.AddForce(-player.transform.right * dodgeForce);
+                    rigidbody.AddForce(-player.transform.right * dodgeForce * Time.deltaTime, ForceMode.Impulse);
                     dodgeActionTimer -= Time.deltaTime;
                 }
             }
@@ -61,7 +60,7 @@ namespace ProjectAsteroid
             {
                 if (dodgeActionTimer > 0)
                 {
-                    rigidbody.AddForce(player.transform.right * dodgeForce);
+                    rigidbody.AddForce(player.transform.right * dodgeForce * Time.deltaTime, ForceMode.Impulse);
                     dodgeActionTimer -= Time.deltaTime;
                 }
             }
@@ -80,6 +79,7 @@ namespace ProjectAsteroid
 
         public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
+            DodgeInDirection();
             ghostObject = Instantiate(EffectDash, player.transform.position, player.transform.rotation);
             Destroy(ghostObject, .2f);
         }

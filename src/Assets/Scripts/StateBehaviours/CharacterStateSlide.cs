@@ -42,7 +42,7 @@ namespace ProjectAsteroid{
         private void SlidingAbility(Animator animator){
             if (sliderActionTimer > 0f)
             {
-                rigidbody.AddForce(this.rigidbody.transform.forward * slideForce);
+                rigidbody.AddForce(this.rigidbody.transform.forward * slideForce * Time.deltaTime, ForceMode.Impulse);
                 sliderActionTimer -= Time.deltaTime;
             }  
 
