@@ -28,10 +28,9 @@ namespace ProjectAsteroid
         {
             if (moveForward)
             {
-                Vector3 forward = player.transform.forward;
                 if (dodgeActionTimer > 0)
                 {
-                    rigidbody.AddForce(forward * dodgeForce * Time.deltaTime, ForceMode.Impulse);
+                    rigidbody.AddForce(player.transform.forward * dodgeForce * Time.deltaTime, ForceMode.Impulse);
                     dodgeActionTimer -= Time.deltaTime;
                 }
             }

@@ -217,8 +217,7 @@ namespace ProjectAsteroid
 
         public GameObject CreateEdgeSphere(Vector3 spherePostion)
         {
-            GameObject sphere = Instantiate(raycastEdgeSphere, spherePostion, Quaternion.identity);
-            return sphere;
+            return Instantiate(raycastEdgeSphere, spherePostion, Quaternion.identity);
         }
     }
 }
